@@ -9,6 +9,9 @@ using UnityEngine.UI;
 public class Level
 {
     public PlayerController player;
+    public GameObject possum;
+    public GameObject raccoon;
+    public GameObject[] babyIcons;
     public UIInteraction ui;
     public GameTimer timer;
     public FadeToBlack fader;
@@ -36,8 +39,9 @@ public class Level
         GameObject body = Make("Player", 0, 0.5f, "Player", "Player");
         Add<Rigidbody2D>(body);
         Box(body, 0.8f, 1);
-        GameObject possum = Make("Possum", 0, 0.5f, parent: body);
-        GameObject raccoon = Make("Raccoon", 0, 0.5f, parent: body);
+        possum = Make("Possum", 0, 0.5f, parent: body);
+        raccoon = Make("Raccoon", 0, 0.5f, parent: body);
+        babyIcons = new[] { Hidden("Baby Icon 1"), Hidden("Baby Icon 2") };
         GameObject blood = Make("Blood", 0, 0.5f, parent: body);
         Add<AudioSource>(blood);
         GameObject trash = Prefab("Trash Projectile", "Untagged", "Ignore Raycast");
@@ -60,7 +64,7 @@ public class Level
             "raccoonPizzaSprites", Sprites("Raccoon pizza"),
             "possumPizzaImage", Add<Image>(Make("Possum Pizza", 0, 0)),
             "raccoonPizzaImage", Add<Image>(Make("Raccoon Pizza", 0, 0)),
-            "possumBabies", new[] { Hidden("Baby Icon 1"), Hidden("Baby Icon 2") },
+            "possumBabies", babyIcons,
             "bloodParticles", Add<ParticleSystem>(blood),
             "ultParticles", Add<ParticleSystem>(Make("Ult", 0, 0.5f, parent: body)),
             "ultEndParticles", Add<ParticleSystem>(Make("Ult End", 0, 0.5f, parent: body)),
@@ -97,6 +101,16 @@ public class Level
         GameObject vision = Trigger("Cat Vision", 35, 0.5f, 16, 4);
         vision.transform.SetParent(catObject.transform);
         Add<CatVision>(vision, "catBehavior", cat);
+    }
+
+    /// <summary>
+    /// Presses a key for one step, then lets it go.
+    /// </summary>
+    public static void Tap(KeyCode key)
+    {
+        Input.Press(key);
+        Loop.Step();
+        Input.Release(key);
     }
 
     public static GameObject Make(string name, float x, float y, string tag = "Untagged", string layer = "Default", GameObject parent = null)

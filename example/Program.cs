@@ -5,13 +5,6 @@ using UnityEngine;
 Level level = new Level();
 Random.InitState(1);
 
-void Tap(KeyCode key)
-{
-    Input.Press(key);
-    Loop.Step();
-    Input.Release(key);
-}
-
 // Walk right over the spawned trash, then jump.
 Input.SetAxis("Horizontal", 1);
 Loop.Run(1.2f);
@@ -24,12 +17,12 @@ Loop.Run(1.5f);
 // Throw trash at the rat until it dies.
 for (int i = 0; i < 6 && PlayerPref.myScore.enemiesKilled == 0; i++)
 {
-    Tap(KeyCode.Mouse0);
+    Level.Tap(KeyCode.Mouse0);
     Loop.Run(1.5f);
 }
 
 // Swap to the raccoon and walk into the cat's sight.
-Tap(KeyCode.Tab);
+Level.Tap(KeyCode.Tab);
 Input.SetAxis("Horizontal", 1);
 Loop.Run(4.5f);
 Input.SetAxis("Horizontal", 0);

@@ -391,7 +391,7 @@ public class PlayerController : MonoBehaviour
             {
                 raccoonUlt--;
 
-                PlayerPref.myScore.strawberriesAte--;
+                PlayerPref.myScore.strawberriesAte++;
 
 
                 StartCoroutine("RaccoonUlt");

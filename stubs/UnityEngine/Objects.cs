@@ -27,6 +27,8 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object target) => ((GameObject)target).kept = true;
 
+        public static T[] FindObjectsOfType<T>() where T : Component => Loop.Live().SelectMany(o => o.components.OfType<T>()).ToArray();
+
         public override string ToString() => name;
     }
 
@@ -69,6 +71,8 @@ namespace UnityEngine
             Loop.Awake(c);
             return c;
         }
+
+        public static GameObject Find(string name) => Loop.Live().FirstOrDefault(o => o.name == name);
 
         public static GameObject FindWithTag(string tag) => Loop.Live().FirstOrDefault(o => o.tag == tag);
 
