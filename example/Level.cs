@@ -168,7 +168,7 @@ public class Level
         return sprites;
     }
 
-    private static GameObject Enemy(string name, float x, float y, float width, float height, int health)
+    public static GameObject Enemy(string name, float x, float y, float width, float height, int health)
     {
         GameObject go = Make(name, x, y, "Enemy", "Enemy");
         Add<Rigidbody2D>(go);

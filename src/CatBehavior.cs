@@ -93,6 +93,8 @@ public class CatBehavior : MonoBehaviour
                 if (myAttack != null)
                 {
                     StopCoroutine(myAttack);
+                    // A stopped shot never clears its own flag, which would block the decoy attack.
+                    isAttacking = false;
                 }
             }
         }

@@ -101,6 +101,8 @@ public class CatBossBehavior : MonoBehaviour
                 if (myAttack != null)
                 {
                     StopCoroutine(myAttack);
+                    // A stopped shot never clears its own flag, which would block the decoy attack.
+                    isAttacking = false;
                 }
             }
         }
