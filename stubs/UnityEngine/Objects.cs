@@ -113,7 +113,8 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Position is kept relative to the parent, so a child follows it; scale and rotation are not inherited.
+    /// Position is kept relative to the parent and scaled by it, so a child follows and mirrors with it;
+    /// nothing rotates.
     /// </summary>
     public class Transform : Component
     {
