@@ -335,4 +335,18 @@ public class PlayerTests
         Loop.Run(1.1f);
         Assert.Equal(2, SceneManager.loadedScene);
     }
+
+    [Fact]
+    public void DeathOnAPlatformLeavesTheBodyRidingIt()
+    {
+        Level level = new Level();
+        Rigidbody2D platform = Level.Make("Platform", 0, -3).AddComponent<Rigidbody2D>();
+        platform.gravityScale = 0;
+        level.player.isOnPlatform = true;
+        level.player.platformRb = platform;
+        Loop.Step();
+        level.player.TakeDamage(5, false);
+        Loop.Run(2.1f);
+        Assert.Equal(platform.transform, level.possum.transform.parent);
+    }
 }
