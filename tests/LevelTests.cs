@@ -30,7 +30,6 @@ public class LevelTests
     [Fact]
     public void DrowningSplashesHurtsAndMovesThePlayerWhileBlack()
     {
-        PlayerPref.difficulty = 2;
         Level level = new Level();
         PlayerPref.difficulty = 2;
         Water(level, 3);
