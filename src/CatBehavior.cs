@@ -169,6 +169,7 @@ public class CatBehavior : MonoBehaviour
                 else
                 {
                     animatorCat.SetBool("isWalking", false);
+                    rb.linearVelocity = Vector2.zero;
                 }
                 
                     if (moveDirection.x < -0.01f)

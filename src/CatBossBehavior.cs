@@ -178,6 +178,7 @@ public class CatBossBehavior : MonoBehaviour
                 else
                 {
                     animatorCat.SetBool("isWalking", false);
+                    rb.linearVelocity = Vector2.zero;
                 }
                 
                     if (moveDirection.x < -0.01f)

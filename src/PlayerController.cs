@@ -231,6 +231,15 @@ public class PlayerController : MonoBehaviour
         }
     }
 
+    // Walking off a ledge ends the contact without a Jump, so grounded is cleared here too.
+    private void OnCollisionExit2D(Collision2D collision)
+    {
+        if (collision.gameObject.tag == "Grounded" || collision.gameObject.tag == "Spikes")
+        {
+            grounded = false;
+        }
+    }
+
 
     private void Animations()
     {
@@ -521,9 +530,9 @@ public class PlayerController : MonoBehaviour
     private void ThrowTrash()
     {
 
-        // Normal throws cost one trash; during the raccoon ult the second branch throws for free
-        // instead.
-        if (trashCount >= 1 && raccoonUltActive == false)
+        // Normal throws cost one trash; while the raccoon is shown during its ult the second branch
+        // throws for free instead.
+        if (trashCount >= 1 && (raccoonUltActive == false || isPossum == true))
         {
             GameObject newProjectile = Instantiate(projectile, projectileSpawn.transform.position, projectileSpawn.transform.rotation);
 

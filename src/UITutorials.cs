@@ -17,7 +17,8 @@ public class UITutorials : MonoBehaviour
         if (collision.CompareTag("Player") && !triggered)
         {
             tutorial.text = text;
-            StartCoroutine(DisplayText());
+            // Run on the text, as deleteMe may be this trigger, whose coroutines die with it.
+            tutorial.StartCoroutine(DisplayText());
             triggered = true;
             if (deleteMe != null)
             {

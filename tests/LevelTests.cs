@@ -263,5 +263,14 @@ public class LevelTests
         Place(level, -5);
         Loop.Step();
         Assert.Equal("", text.text);
+
+        // A hint that deletes its own trigger still clears its text.
+        GameObject selfDeleting = Level.Trigger("Hint 2", -10, 0.5f, 1, 1);
+        Level.Add<UITutorials>(selfDeleting, "tutorial", text, "text", "Run!", "displayTime", 1f, "deleteMe", selfDeleting);
+        Place(level, -10);
+        Loop.Step();
+        Assert.Equal("Run!", text.text);
+        Loop.Run(1f);
+        Assert.Equal("", text.text);
     }
 }

@@ -95,6 +95,18 @@ public class PlayerTests
         Input.Press(KeyCode.Space);
         Loop.Step();
         Assert.Equal(10f, Velocity(level).y);
+
+        // Walking off a ledge leaves the ground too.
+        Level.Box(Level.Make("Ledge", -30, -0.5f, "Grounded"), 4, 1);
+        level.player.transform.position = new Vector3(-31.5f, 0.5f, 0);
+        level.player.GetComponent<Rigidbody2D>().linearVelocity = Vector2.zero;
+        Input.Release(KeyCode.Space);
+        Loop.Run(0.1f);
+        Input.SetAxis("Horizontal", -1);
+        Loop.Run(0.3f);
+        Input.Press(KeyCode.Space);
+        Loop.Step();
+        Assert.True(Velocity(level).y < 0);
     }
 
     [Fact]

@@ -77,7 +77,7 @@ namespace UnityEngine.UI
 
 namespace TMPro
 {
-    public class TextMeshProUGUI : UnityEngine.Behaviour
+    public class TextMeshProUGUI : UnityEngine.MonoBehaviour
     {
         public string text = "";
     }

@@ -200,10 +200,18 @@ namespace UnityEngine
                     Loop.Send(b.gameObject, message, Hit(b, a));
                 }
             }
-            foreach (var (a, b) in contacts.Where(p => !now.Contains(p) && (p.Item1.isTrigger || p.Item2.isTrigger)))
+            foreach (var (a, b) in contacts.Where(p => !now.Contains(p)))
             {
-                Loop.Send(a.gameObject, "OnTriggerExit2D", b);
-                Loop.Send(b.gameObject, "OnTriggerExit2D", a);
+                if (a.isTrigger || b.isTrigger)
+                {
+                    Loop.Send(a.gameObject, "OnTriggerExit2D", b);
+                    Loop.Send(b.gameObject, "OnTriggerExit2D", a);
+                }
+                else
+                {
+                    Loop.Send(a.gameObject, "OnCollisionExit2D", Hit(a, b));
+                    Loop.Send(b.gameObject, "OnCollisionExit2D", Hit(b, a));
+                }
             }
             contacts.Clear();
             contacts.UnionWith(now);
